@@ -1,0 +1,50 @@
+using UnityEngine;
+
+public class MuteSound : MonoBehaviour
+{
+    private AudioSource[] audioTrack;
+
+    public bool muted = false;
+    
+    private GameObject x;
+    // Start is called before the first frame update
+    void Start()
+    {
+        // Only AudioSources on the GameManager object are affected.
+        audioTrack = FindObjectOfType<GameManager>().GetComponents<AudioSource>();
+        
+        // Not deactivated here, so an indicator that starts active is switched off, with volumes
+        // set to 1, on the first Update.
+        x = transform.GetChild(0).gameObject;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // Volumes change only when the state changes, using the indicator's active state as the
+        // record of what was applied.
+        if (muted == true && x.activeSelf == false)
+        {
+            foreach(AudioSource audio in audioTrack)
+            {
+                audio.volume = 0;
+            }
+            x.SetActive(true);
+
+        }
+        else if (muted == false && x.activeSelf == true)
+        {
+            foreach(AudioSource audio in audioTrack)
+            {
+                // Restores full volume, not earlier levels.
+                audio.volume = 1;
+            }
+            x.SetActive(false);
+        }
+    }
+
+    public void Mute()
+    {
+        muted =! muted;
+    }
+}
