@@ -1,0 +1,92 @@
+// Stand-in for Unity's 2D physics, plain: a Rigidbody2D moves by its velocity (with linear drag), every
+// collider is taken as a circle of radius times its object's scale, and overlapping colliders send
+// OnTriggerEnter2D and OnTriggerStay2D (when either is a trigger) or OnCollisionEnter2D to the scripts of
+// both objects. Bodies are not pushed apart.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum ForceMode2D { Force, Impulse }
+
+    public class Rigidbody2D : Component
+    {
+        public Vector2 velocity;
+        public float mass = 1;
+        public float drag;
+
+        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) =>
+            velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.deltaTime;
+    }
+
+    public class Collider2D : Component
+    {
+        public bool isTrigger;
+        public float radius = 0.5f;
+        internal float reach => radius * System.Math.Max(System.Math.Abs(transform.localScale.x), System.Math.Abs(transform.localScale.y));
+    }
+
+    public class CircleCollider2D : Collider2D { }
+
+    public class EdgeCollider2D : Collider2D { }
+
+    public class Collision2D
+    {
+        public GameObject gameObject { get; }
+        public Collision2D(GameObject gameObject) { this.gameObject = gameObject; }
+    }
+
+    public static class Physics2D
+    {
+        static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
+        static HashSet<(int, int)> touching = new HashSet<(int, int)>();
+
+        static (int, int) Pair(Collider2D a, Collider2D b) => a.id < b.id ? (a.id, b.id) : (b.id, a.id);
+
+        /// <summary>The pair gives no contacts at all, trigger ones included.</summary>
+        public static void IgnoreCollision(Collider2D collider1, Collider2D collider2) => ignored.Add(Pair(collider1, collider2));
+
+        internal static void Reset()
+        {
+            ignored.Clear();
+            touching.Clear();
+        }
+
+        internal static void Simulate()
+        {
+            List<GameObject> active = Engine.objects.Where(o => o.activeInHierarchy).ToList();
+            foreach (Rigidbody2D body in active.SelectMany(o => o.GetComponents<Rigidbody2D>()))
+            {
+                body.velocity = body.velocity * (1 / (1 + body.drag * Time.deltaTime));
+                body.transform.position += (Vector3)(body.velocity * Time.deltaTime);
+            }
+
+            Collider2D[] colliders = active.SelectMany(o => o.GetComponents<Collider2D>()).ToArray();
+            Vector3[] centres = colliders.Select(c => c.transform.position).ToArray();
+            float[] reaches = colliders.Select(c => c.reach).ToArray();
+            HashSet<(int, int)> now = new HashSet<(int, int)>();
+            List<(Collider2D, Collider2D, string)> contacts = new List<(Collider2D, Collider2D, string)>();
+            for (int i = 0; i < colliders.Length; i++)
+            {
+                for (int j = i + 1; j < colliders.Length; j++)
+                {
+                    Collider2D a = colliders[i], b = colliders[j];
+                    float dx = centres[i].x - centres[j].x, dy = centres[i].y - centres[j].y, reach = reaches[i] + reaches[j];
+                    if (a.gameObject == b.gameObject || dx * dx + dy * dy >= reach * reach || ignored.Contains(Pair(a, b))) { continue; }
+                    now.Add(Pair(a, b));
+                    bool before = touching.Contains(Pair(a, b));
+                    if (a.isTrigger || b.isTrigger) { contacts.Add((a, b, before ? "OnTriggerStay2D" : "OnTriggerEnter2D")); }
+                    else if (!before) { contacts.Add((a, b, "OnCollisionEnter2D")); }
+                }
+            }
+            touching = now;
+
+            foreach ((Collider2D a, Collider2D b, string message) in contacts)
+            {
+                bool trigger = message != "OnCollisionEnter2D";
+                Engine.Send(a.gameObject, message, trigger ? b : new Collision2D(b.gameObject));
+                Engine.Send(b.gameObject, message, trigger ? a : new Collision2D(a.gameObject));
+            }
+        }
+    }
+}
