@@ -12,7 +12,7 @@ namespace UnityEngine.Advertisements
 
         public static class Banner
         {
-            public static void Show(string placementId) => Console.WriteLine("ads: banner " + placementId + " shown");
+            public static void Show(string placementId) => Console.WriteLine("ads: banner shown: " + placementId);
             public static void Hide() => Console.WriteLine("ads: banner hidden");
         }
     }

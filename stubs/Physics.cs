@@ -54,25 +54,28 @@ namespace UnityEngine
 
         internal static void Simulate()
         {
-            List<GameObject> active = Engine.objects.Where(o => o.activeInHierarchy).ToList();
-            foreach (Rigidbody2D body in active.SelectMany(o => o.GetComponents<Rigidbody2D>()))
+            foreach (Rigidbody2D body in Engine.Active<Rigidbody2D>())
             {
                 body.velocity = body.velocity * (1 / (1 + body.drag * Time.deltaTime));
                 body.transform.position += (Vector3)(body.velocity * Time.deltaTime);
             }
 
-            Collider2D[] colliders = active.SelectMany(o => o.GetComponents<Collider2D>()).ToArray();
+            Collider2D[] colliders = Engine.Active<Collider2D>().ToArray();
             Vector3[] centres = colliders.Select(c => c.transform.position).ToArray();
             float[] reaches = colliders.Select(c => c.reach).ToArray();
             HashSet<(int, int)> now = new HashSet<(int, int)>();
             List<(Collider2D, Collider2D, string)> contacts = new List<(Collider2D, Collider2D, string)>();
-            for (int i = 0; i < colliders.Length; i++)
+            // Sweeps along x: each collider meets only those whose reach starts before its own ends.
+            int[] order = Enumerable.Range(0, colliders.Length).OrderBy(i => centres[i].x - reaches[i]).ToArray();
+            for (int first = 0; first < order.Length; first++)
             {
-                for (int j = i + 1; j < colliders.Length; j++)
+                int i = order[first];
+                for (int second = first + 1; second < order.Length && centres[order[second]].x - reaches[order[second]] < centres[i].x + reaches[i]; second++)
                 {
-                    Collider2D a = colliders[i], b = colliders[j];
+                    int j = order[second];
                     float dx = centres[i].x - centres[j].x, dy = centres[i].y - centres[j].y, reach = reaches[i] + reaches[j];
-                    if (a.gameObject == b.gameObject || dx * dx + dy * dy >= reach * reach || ignored.Contains(Pair(a, b))) { continue; }
+                    Collider2D a = colliders[i], b = colliders[j];
+                    if (dx * dx + dy * dy >= reach * reach || a.gameObject == b.gameObject || ignored.Contains(Pair(a, b))) { continue; }
                     now.Add(Pair(a, b));
                     bool before = touching.Contains(Pair(a, b));
                     if (a.isTrigger || b.isTrigger) { contacts.Add((a, b, before ? "OnTriggerStay2D" : "OnTriggerEnter2D")); }
