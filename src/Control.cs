@@ -103,10 +103,10 @@ public class Control : MonoBehaviour
 
     private void Update()
     {
-        // Once diedTimes reaches 2, this requests an interstitial every frame.
         ShowInterstitialAd();
         LookAtJoystick();
         Shoot();
+        Shield();
         Restart();
     }
 
@@ -310,8 +310,8 @@ public class Control : MonoBehaviour
 
     void PreInstantiateBullet()
     {
-        // The bound matches the formula for bullletNumber without the +1.
-        for(int i = 0; i < (((3 / fireRate) * bullet.GetComponent<Bullet>().existTime) * 1.5); i++)
+        // One bullet for each slot of bulletArray.
+        for(int i = 0; i < bullletNumber; i++)
         {
             Instantiate(bullet, bulletHolder.transform, true).SetActive(false);            
         }
@@ -354,6 +354,8 @@ public class Control : MonoBehaviour
                     Destroy(ship.gameObject);
                 }
             }
+            // Frees the slots, so SpawnCompanion fills them again.
+            numOfCompanion = 0;
 
             isOnMenu = true;
             audioManager.Play("Explode");
@@ -387,9 +389,11 @@ public class Control : MonoBehaviour
 
     private void ShowInterstitialAd()
     {
+        // One interstitial for every second death.
         if(diedTimes >= 2)
         {
             adManager.DisplayInterstitial();
+            diedTimes = 0;
         }
     }
 }

@@ -75,13 +75,12 @@ public class GameManager : MonoBehaviour
         if (Vector3.Distance(playerLastPos, player.transform.position) > Camera.main.orthographicSize * 9)
         {
             StartCoroutine(RepositionItems(itemHolder, 0));
-            // These run 0 to 20 seconds apart and only touch holders 0 and 1, so the other holders
-            // never move after Start.
+            // These run 0 to 20 seconds apart, one for each of the 5 holders.
             StartCoroutine(RepositionPlanets(planetHolder[0], 0));
             StartCoroutine(RepositionPlanets(planetHolder[1], 5));
-            StartCoroutine(RepositionPlanets(planetHolder[0], 10));
-            StartCoroutine(RepositionPlanets(planetHolder[1], 15));
-            StartCoroutine(RepositionPlanets(planetHolder[0], 20));
+            StartCoroutine(RepositionPlanets(planetHolder[2], 10));
+            StartCoroutine(RepositionPlanets(planetHolder[3], 15));
+            StartCoroutine(RepositionPlanets(planetHolder[4], 20));
             // Reset right away, so the staggered coroutines above are not started again each
             // frame.
             playerLastPos = player.transform.position;
@@ -277,8 +276,9 @@ public class GameManager : MonoBehaviour
     public void Load()
     {
         // Load runs after spawning and overwrites the player's upgrade and score fields with the
-        // saved values.
+        // saved values. On a first launch there is no save, and the scene's values stay.
         Savegame iSavegame = SaveSystem.LoadPlayer();
+        if (iSavegame == null) { return; }
 
         player.shieldExistTime = iSavegame.shieldExistTime;
         player.shieldEndurance = iSavegame.shieldEndurance;

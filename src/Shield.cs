@@ -15,11 +15,13 @@ public class Shield : MonoBehaviour
         player = FindObjectOfType<Control>();
         // Copied at spawn, so later upgrades do not change a shield that is already active.
         endurance = player.shieldEndurance;
+        StartCoroutine(Exist());
     }
     
     void Update()
     {
         FollowPlayer();        
+        ChangeColor();
     }
 
     private void OnCollisionEnter2D(Collision2D collision)
