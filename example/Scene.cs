@@ -221,6 +221,8 @@ public class Scene
         script.isBoss = isBoss;
         script.explodePartical = explosion;
         Collider<CircleCollider2D>(enemy, radius, false);
+        // Bosses come in at this spot of the field, above the start.
+        if (isBoss) { enemy.transform.position = new Vector3(0, 60, 0); }
         return enemy;
     }
 
