@@ -15,7 +15,7 @@ public static class Program
 
     public static void Main(string[] args)
     {
-        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         if (args.Length > 0) { Application.persistentDataPath = args[0]; }
         Scene scene = new Scene();
         Engine.Step();
