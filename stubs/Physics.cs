@@ -75,9 +75,11 @@ namespace UnityEngine
                     int j = order[second];
                     float dx = centres[i].x - centres[j].x, dy = centres[i].y - centres[j].y, reach = reaches[i] + reaches[j];
                     Collider2D a = colliders[i], b = colliders[j];
-                    if (dx * dx + dy * dy >= reach * reach || a.gameObject == b.gameObject || ignored.Contains(Pair(a, b))) { continue; }
-                    now.Add(Pair(a, b));
-                    bool before = touching.Contains(Pair(a, b));
+                    if (dx * dx + dy * dy >= reach * reach || a.gameObject == b.gameObject) { continue; }
+                    (int, int) pair = Pair(a, b);
+                    if (ignored.Contains(pair)) { continue; }
+                    now.Add(pair);
+                    bool before = touching.Contains(pair);
                     if (a.isTrigger || b.isTrigger) { contacts.Add((a, b, before ? "OnTriggerStay2D" : "OnTriggerEnter2D")); }
                     else if (!before) { contacts.Add((a, b, "OnCollisionEnter2D")); }
                 }
