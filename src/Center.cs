@@ -43,15 +43,17 @@ public class Center : MonoBehaviour
     }
     private void FindPath()
     {
-        // The escape route is the sum of the offsets to the tracked objects, and Escape moves
-        // along its normalized direction.
+        // The escape route is the negated sum of the offsets to the tracked objects, so Escape moves
+        // away from them; empty or destroyed slots are skipped.
         Vector3 tempVector = new Vector3(0, 0, 0);
         for (int i = 0; i < enemyArray.Length; i++)
         {
-
-            tempVector += (enemyArray[i].transform.position - transform.position);
+            if (enemyArray[i] != null)
+            {
+                tempVector += (enemyArray[i].transform.position - transform.position);
+            }
         }
-        escapeRoute = tempVector;
+        escapeRoute = -tempVector;
     }
     private void Escape()
     {

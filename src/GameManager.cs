@@ -61,6 +61,8 @@ public class GameManager : MonoBehaviour
         // With no wait, this moves the freshly spawned items into place on the first frame.
         StartCoroutine(RepositionItems(itemHolder, 0));
         SpawnEnemy();
+        // Counts wave 1 at once, so the first Update does not take an empty holder and spawn wave 2.
+        CountActiveEnemy();
         Load();
 
 

@@ -28,8 +28,12 @@ public class Shield : MonoBehaviour
     {
         if (collision.gameObject.CompareTag("Enemy"))
         {
-            // Each contact with an enemy costs one point of endurance.
+            // Each contact with an enemy costs one point of endurance; at 0 the shield breaks.
             endurance --;
+            if (endurance <= 0)
+            {
+                Destroy(gameObject);
+            }
         }
     }
 

@@ -22,6 +22,7 @@ public class ShieldTimeUpgrade : MonoBehaviour
         {            
             player.shieldExistTime += 2;
             player.money -= shieldUpgradePrice;
+            gameManager.Save();
         }
     }
 }

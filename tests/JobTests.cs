@@ -30,7 +30,7 @@ public class JobTests : GameTest
         Assert.Single(Children("ShipHolder"));
         Assert.Equal((46, 15), (player.bulletHolder.transform.childCount, player.fireworkHolder.transform.childCount));
         Assert.Equal(1, Count("ads: banner shown"));
-        Assert.Equal("Points: 0|Lives: 5|Coins: 0|High Score: 0|Enemies Left: 2|Time: 0|1 / 5|1 / 10|5 / Infnite",
+        Assert.Equal("Points: 0|Lives: 5|Coins: 0|High Score: 0|Enemies Left: 1|Time: 0|1 / 5|1 / 10|5 / Infnite",
             string.Join("|", scene.labels.Select(l => l.text)));
     }
 
@@ -216,6 +216,15 @@ public class JobTests : GameTest
         Assert.Equal(5, player.live);
         Run(15);
         Assert.True(shield == null && !player.isShielded);
+
+        // A shield breaks at its last point of endurance.
+        player.shieldEndurance = 1;
+        scene.shieldButton.Shield();
+        Run(1);
+        shield = Object.FindObjectOfType<Shield>();
+        Hold(Enemies()[0], player.transform.position + new Vector3(3.5f, 0, 0));
+        Run(1);
+        Assert.True(shield == null);
     }
 
     [Fact]
@@ -321,9 +330,9 @@ public class JobTests : GameTest
         player.money = 650;
         player.highScore = 42;
         player.shieldEndurance = 8;
-        scene.shieldTimeUpgrade.UpgradeShield();
         scene.satelliteUpgrade.UpgradeSatellite();
         scene.companionUpgrade.UpgradeCompanion();
+        scene.shieldTimeUpgrade.UpgradeShield();
         Assert.Contains("\"maxCompanion\":2", File.ReadAllText(Directory.GetFiles(Application.persistentDataPath).Single()));
         Control next = new Scene().player;
         Run(1);
@@ -362,14 +371,24 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Effects_CenterMovesToWhatEnteredShadowFollowsAndExplosionFades()
+    public void Effects_CenterEscapesWhatEnteredShadowFollowsAndExplosionFades()
     {
         Vector3 centre = new Vector3(3000, 3000, 0);
         scene.center.transform.position = centre;
-        Children("ItemHolder")[0].transform.position = centre + new Vector3(2, 0, 0);
+        GameObject[] items = Children("ItemHolder");
+        items[0].transform.position = centre + new Vector3(2, 0, 0);
         Run(30);
-        Assert.Equal(3001, scene.center.transform.position.x, 1);
+        Assert.Equal(2999, scene.center.transform.position.x, 1);
         Assert.Equal(3000, scene.center.transform.position.y, 1);
+        // The next one to enter takes the destroyed one's slot and leaves the grown last slot empty.
+        items[1].transform.position = scene.center.transform.position + new Vector3(0, 2, 0);
+        Run(1);
+        Object.Destroy(items[0]);
+        Run(1);
+        items[2].transform.position = scene.center.transform.position + new Vector3(0, 2, 0);
+        Run(1);
+        Assert.DoesNotContain("Exception", output.ToString());
+        Assert.True(scene.center.escapeRoute.normalized.y < -0.9f);
 
         Play();
         scene.lookJoystick.Drag(new Vector2(1, 0));
