@@ -6,14 +6,14 @@ public class MuteMusic : MonoBehaviour
     public bool muted = false;
     
 
-    private GameObject x;
+    private GameObject muteIndicator;
 
     // Start is called before the first frame update
     void Start()
     {
         // Child 0 is the mute indicator; its active state records whether volumes are at 0.
-        x = transform.GetChild(0).gameObject;
-        x.SetActive(false);
+        muteIndicator = transform.GetChild(0).gameObject;
+        muteIndicator.SetActive(false);
     }
 
     public void Mute()
@@ -22,23 +22,23 @@ public class MuteMusic : MonoBehaviour
 
         // Volumes only change when the flag and the indicator disagree, so the two stay in step.
         // Every camera needs an AudioSource.
-        if(muted == true && x.activeSelf == false)
+        if(muted == true && muteIndicator.activeSelf == false)
         {
             for(int i = 0; i < cameras.Length; i ++)
             {
                 cameras[i].GetComponent<AudioSource>().volume = 0;
             }            
-            x.SetActive(true);
+            muteIndicator.SetActive(true);
         }
 
-        if(muted == false && x.activeSelf == true)
+        if(muted == false && muteIndicator.activeSelf == true)
         {
             for(int i = 0; i < cameras.Length; i ++)
             {
                 // Restores full volume, not the volume set before muting.
                 cameras[i].GetComponent<AudioSource>().volume = 1;
             }
-            x.SetActive(false);
+            muteIndicator.SetActive(false);
         }
     }
 }

@@ -6,7 +6,7 @@ public class MuteSound : MonoBehaviour
 
     public bool muted = false;
     
-    private GameObject x;
+    private GameObject muteIndicator;
     // Start is called before the first frame update
     void Start()
     {
@@ -15,7 +15,7 @@ public class MuteSound : MonoBehaviour
         
         // Not deactivated here, so an indicator that starts active is switched off, with volumes
         // set to 1, on the first Update.
-        x = transform.GetChild(0).gameObject;
+        muteIndicator = transform.GetChild(0).gameObject;
     }
 
     // Update is called once per frame
@@ -23,23 +23,23 @@ public class MuteSound : MonoBehaviour
     {
         // Volumes change only when the state changes, using the indicator's active state as the
         // record of what was applied.
-        if (muted == true && x.activeSelf == false)
+        if (muted == true && muteIndicator.activeSelf == false)
         {
             foreach(AudioSource audio in audioTrack)
             {
                 audio.volume = 0;
             }
-            x.SetActive(true);
+            muteIndicator.SetActive(true);
 
         }
-        else if (muted == false && x.activeSelf == true)
+        else if (muted == false && muteIndicator.activeSelf == true)
         {
             foreach(AudioSource audio in audioTrack)
             {
                 // Restores full volume, not earlier levels.
                 audio.volume = 1;
             }
-            x.SetActive(false);
+            muteIndicator.SetActive(false);
         }
     }
 
