@@ -96,11 +96,11 @@ public class Companion : MonoBehaviour
         }
     }
 
-    private void InsertEnemyIntoArray(GameObject collision)
+    private void InsertEnemyIntoArray(GameObject other)
     {
 
 
-        if (collision.CompareTag("Enemy"))
+        if (other.CompareTag("Enemy"))
         {
             escapeMode = true;
             // enemyArray needs at least one slot before the first trigger. It only grows, by one,
@@ -122,7 +122,7 @@ public class Companion : MonoBehaviour
             {
                 if (enemyArray[i] == null)
                 {
-                    enemyArray[i] = collision.gameObject;
+                    enemyArray[i] = other;
                     return;
                 }
             }
@@ -229,7 +229,7 @@ public class Companion : MonoBehaviour
         if (escapeMode && shoot)
         {            
             // Pooled bullets are reused in turn instead of being instantiated per shot.
-            GameObject nextBullet = bulletArray[currentBullet].gameObject;
+            GameObject nextBullet = bulletArray[currentBullet];
             nextBullet.transform.position = this.transform.position;
             nextBullet.transform.rotation = this.transform.rotation;
             nextBullet.SetActive(true);

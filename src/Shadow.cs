@@ -13,7 +13,7 @@ public class Shadow : MonoBehaviour
     void Update()
     {
         // Follows the parent at a fixed (3, -3) world offset each frame and copies its rotation.
-        transform.position = transform.parent.transform.position + new Vector3(3, -3, 0);
-        transform.rotation = transform.parent.transform.rotation;
+        transform.position = transform.parent.position + new Vector3(3, -3, 0);
+        transform.rotation = transform.parent.rotation;
     }
 }

@@ -18,7 +18,7 @@ public class ShieldButton : MonoBehaviour
         {
             // Parented to the player so the shield moves with it; it is paid for with points, not
             // coins.
-            Instantiate(shield, player.gameObject.transform, true).transform.position = player.transform.position;
+            Instantiate(shield, player.transform, true).transform.position = player.transform.position;
             player.isShielded = true;
             player.point -= player.shieldPrice;
             // The coroutine runs on this button, so if the button is deactivated first, isShielded
